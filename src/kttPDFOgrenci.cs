@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Facebook.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Xml.Serialization;
-using SimpleJSON;
 using sharpPDF;
 using sharpPDF.Enumerators;
 using UnityEngine.Networking;

@@ -1,16 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Facebook.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Xml.Serialization;
-using SimpleJSON;
 using sharpPDF;
 using sharpPDF.Enumerators;
 using UnityEngine.Networking;
-using Gamestrap;
 
 public class kttPDFOgrenciListesi : MonoBehaviour {
 

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Gives each test a fresh engine, a fresh persistentDataPath folder and the app's starting state.
+/// </summary>
+public abstract class AppTest : IDisposable
+{
+    protected readonly string dataPath = Directory.CreateTempSubdirectory("optikus-test").FullName;
+
+    protected AppTest()
+    {
+        Engine.Clear();
+        Engine.Logs.Clear();
+        Engine.Loaded.Clear();
+        Engine.Opened.Clear();
+        Engine.Played.Clear();
+        Engine.Vibrations = 0;
+        Engine.DataPath = dataPath;
+        Engine.InternetReachable = true;
+        mydata.guncellendi = mydata.Ogrenci = mydata.yeniOptik = mydata.speechActive = false;
+        mydata.test = null;
+        mydata.testyeni = null;
+        mydata.testType = null;
+        mydata.ogrenci = null;
+        foreach (var list in new System.Collections.IList[] { mydata.kitaplar, mydata.uniteler, mydata.testler, mydata.ygsOgrenciler, mydata.kttOgrenciler, mydata.oncekiSonuclar })
+            list.Clear();
+        mydata.yanlisDogru = 4;
+        mydata.maxPuan = 100;
+    }
+
+    protected static T Ui<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
+
+    protected static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Engine.Frame();
+    }
+
+    public void Dispose()
+    {
+        Engine.Clear();
+        Directory.Delete(dataPath, true);
+    }
+}
