@@ -316,14 +316,13 @@ public class DatabaseManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Reads exactly the first 300 items; a shorter list throws ArgumentOutOfRangeException after
-    /// BEGIN, before COMMIT is reached.
+    /// Stores every item of the list in one BEGIN ... COMMIT transaction.
     /// </summary>
     public void TestEkle5(List<Soru1> s, string testno)
     {
 
         sqlDB.ExecuteQuery("BEGIN");
-        for (int i = 0; i < 300; i++)
+        for (int i = 0; i < s.Count; i++)
         {
             Soru1 str = s[i];
 
