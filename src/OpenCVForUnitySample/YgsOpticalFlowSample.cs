@@ -148,6 +148,7 @@ namespace OpenCVForUnitySample
 			Application.targetFrameRate = 20;
 
 			StartCoroutine (init ());
+			db.getSecim();
 
 		}
 		
@@ -551,9 +552,10 @@ namespace OpenCVForUnitySample
                                             mydata.test.ygsPuanlar = hes.ygsHesapla();
                                         }
                                         yeni.test = mydata.test;
+                                        yeni.ToplamHesapla();
                                         mydata.ogrenci = yeni;
 
-                                        if (mydata.ogrenci == null)
+                                        if (!mydata.Ogrenci)
                                         {
                                             if (mydata.test.testTipi == "YGS")
                                             {
@@ -1475,9 +1477,8 @@ namespace OpenCVForUnitySample
                             Imgproc.circle(outputMat, points[i][0], circleSize, new Scalar(255, 0, 0, 255), 1);
                         }
                     }
-                    // The net score here equals the number correct, with no deduction for wrong
-                    // answers.
-                    bolumler.bolumNet = bolumler.bolumDogru;
+                    // Four wrong answers take one correct answer away, as FormYGS counts nets.
+                    bolumler.bolumNet = bolumler.bolumDogru - bolumler.bolumYanlis / 4f;
                 }
             }
              yield return new WaitForSeconds(2f);

@@ -154,13 +154,14 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
     }
 
     public class Component : Object
     {
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
     }
 
@@ -180,7 +181,6 @@ namespace UnityEngine
         public Quaternion localRotation;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Vector3 eulerAngles;
-        public new string name => gameObject.name;
     }
 
     public class GameObject : Object
