@@ -36,9 +36,16 @@ public abstract class AppTest : IDisposable
 
     protected static T Ui<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
 
-    protected static void Frames(int count)
+    /// <summary>Runs frames until nothing waits for one (at least one frame, at most 400).</summary>
+    protected static void RunUntilIdle()
     {
-        for (int i = 0; i < count; i++) Engine.Frame();
+        int frames = 0;
+        do
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(5);
+        } while (Engine.Busy && ++frames < 400);
+        Assert.False(Engine.Busy);
     }
 
     public void Dispose()

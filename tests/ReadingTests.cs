@@ -40,7 +40,7 @@ public class ReadingTests : AppTest
         sample.resultText = Ui<Text>("resultText");
         sample.cv.alpha = 0;
         mydata.yeniOptik = true;
-        for (int i = 0; i < 100 && Engine.Busy || i == 0; i++) Engine.Frame();
+        RunUntilIdle();
     }
 
     [Fact]

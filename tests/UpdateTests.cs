@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,16 +47,6 @@ public class UpdateTests : AppTest
         "<data><tarih>" + date + "</tarih><testtype><ttype>1|2|3|4|AB|2|2|3|01101</ttype></testtype><testler>" +
         "<test tno=\"K1\" kitap=\"Kitap\" unite=\"-\" test=\"" + testName + "\">((t))KTT|K1|" + testName + "|Kitap((t))((e))1|1|9|9|N((e))((ex))-((ex))" +
         "((a))0|0|2|0|4|1|ABCDE|1((a))((b))1|Türkçe|ABC|CBA|0|1((b))((s))1|1|k|-|-((s))</test></testler></data>");
-
-    static void RunUntilIdle()
-    {
-        for (int i = 0; i < 400 && Engine.Busy; i++)
-        {
-            Engine.Frame();
-            Thread.Sleep(5);
-        }
-        Assert.False(Engine.Busy);
-    }
 
     [Fact]
     public void UpdateStoresTheServedDataOnlyWhenItsDateDiffers()
