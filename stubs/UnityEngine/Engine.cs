@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -28,6 +29,7 @@ namespace UnityEngine
         public static Action<string> SceneLoading;
         public static float time;
 
+        internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Repeat> repeats = new List<Repeat>();
@@ -43,7 +45,7 @@ namespace UnityEngine
         public static void Clear()
         {
             foreach (WebCamTexture c in cameras.ToArray()) c.Stop();
-            behaviours.Clear(); routines.Clear(); repeats.Clear(); cameras.Clear();
+            objects.Clear(); behaviours.Clear(); routines.Clear(); repeats.Clear(); cameras.Clear();
         }
 
         public static void Log(string text)
@@ -155,6 +157,10 @@ namespace UnityEngine
     public class Object
     {
         public virtual string name { get; set; }
+
+        /// <summary>The components of that type on the scene's GameObjects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.objects.SelectMany(o => o.components).OfType<T>().ToArray();
     }
 
     public class Component : Object
@@ -192,6 +198,7 @@ namespace UnityEngine
         {
             this.name = name;
             transform = AddComponent<Transform>();
+            Engine.objects.Add(this);
         }
 
         public T AddComponent<T>() where T : Component, new()
