@@ -52,7 +52,7 @@ public class PdfTests : AppTest
         foreach (string text in new[] { today, "TEST SONUCUM", "Türkçe", "Dogru  : 1", "Yanlis : 2", "Bos : 3" })
             Assert.Contains(text, page.Text);
         IPdfImage optik = Assert.Single(page.GetImages());
-        Assert.Equal((22, 400, 240, 320), ((int)optik.Bounds.Left, (int)optik.Bounds.Bottom, (int)optik.Bounds.Width, (int)optik.Bounds.Height));
+        Assert.Equal((22, 400, 240, 320), ((int)optik.BoundingBox.Left, (int)optik.BoundingBox.Bottom, (int)optik.BoundingBox.Width, (int)optik.BoundingBox.Height));
         Assert.True(report.yg.pdfPanel.GetComponent<Animator>().GetBool(visible));
         report.onButtonClickKapat();
         Assert.False(report.yg.pdfPanel.GetComponent<Animator>().GetBool(visible));
