@@ -79,7 +79,6 @@ namespace UnityEngine
             pixels = new Color32[width * height];
         }
 
-        public Color32[] GetPixels32() => (Color32[])pixels.Clone();
         public void Apply() { }
         public byte[] EncodeToPNG() => Encode(".png");
         public byte[] EncodeToJPG(int quality) => Encode(".jpg", (int)ImwriteFlags.JpegQuality, quality);
@@ -124,7 +123,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 
     public class Material
