@@ -3,6 +3,7 @@
 // their pixels bottom row first, as Unity does, and encode them through OpenCvSharp.
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using OpenCvSharp;
 
 namespace UnityEngine
@@ -96,27 +97,20 @@ namespace UnityEngine
         internal static Mat ToMat(Color32[] px, int w, int h)
         {
             Mat m = new Mat(h, w, MatType.CV_8UC4);
-            for (int y = 0; y < h; y++)
-                for (int x = 0; x < w; x++)
-                {
-                    Color32 c = px[(h - 1 - y) * w + x];
-                    m.Set(y, x, new Vec4b(c.r, c.g, c.b, c.a));
-                }
+            byte[] bytes = MemoryMarshal.AsBytes(px.AsSpan()).ToArray();
+            Marshal.Copy(bytes, 0, m.Data, bytes.Length);
+            Cv2.Flip(m, m, FlipMode.X);
             return m;
         }
 
         /// <summary>Bottom-row-first pixels of an RGBA Mat.</summary>
         internal static Color32[] FromMat(Mat m)
         {
-            int w = m.Cols, h = m.Rows;
-            Color32[] px = new Color32[w * h];
-            for (int y = 0; y < h; y++)
-                for (int x = 0; x < w; x++)
-                {
-                    Vec4b v = m.Get<Vec4b>(y, x);
-                    px[(h - 1 - y) * w + x] = new Color32(v.Item0, v.Item1, v.Item2, v.Item3);
-                }
-            return px;
+            using Mat flipped = new Mat();
+            Cv2.Flip(m, flipped, FlipMode.X);
+            byte[] bytes = new byte[m.Rows * m.Cols * 4];
+            Marshal.Copy(flipped.Data, bytes, 0, bytes.Length);
+            return MemoryMarshal.Cast<byte, Color32>(bytes).ToArray();
         }
     }
 
