@@ -103,15 +103,15 @@ public class DatabaseManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns null when no Testtype row has this data value. Mode codes: alanmodu 1 = DÜZ, 2 =
-    /// YATAY; cevapmodu 1 = TEKCEVAP, 2 = COKCEVAP. Other codes leave the Alan defaults.
+    /// Returns a TestType with id -1 when no Testtype row has this data value. Mode codes: alanmodu
+    /// 1 = DÜZ, 2 = YATAY; cevapmodu 1 = TEKCEVAP, 2 = COKCEVAP. Other codes leave the Alan defaults.
     /// </summary>
     public TestType TestTypeGetir(string testkodu)
     {
         SqliteDatabase sqlDB = new SqliteDatabase("optikus");
         string q_str = "Select * from Testtype where data='" + SqlMetni(testkodu) + "'";
 
-        TestType ttype = null;
+        TestType ttype = new TestType();
         DataTable tbl = sqlDB.ExecuteQuery(q_str);
         if (tbl.Rows.Count > 0)
         {

@@ -3,7 +3,7 @@
 /// </summary>
 public class TestType
 {
-    public int id;
+    public int id = -1;
     public string data;
     public int formTipi;
     public Alan alan = new Alan();

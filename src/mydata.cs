@@ -12,7 +12,7 @@ public static class mydata
     public static bool speechActive;
 
     public static Test test;
-    public static secimClass testyeni;
+    public static secimClass testyeni = new secimClass();
     public static TestType testType;
     public static OgrenciClass ogrenci;
 

@@ -11,6 +11,9 @@ using Xunit;
 /// </summary>
 public abstract class AppTest : IDisposable
 {
+    // The app starts with this choice (no test chosen) and only ever replaces it.
+    static readonly secimClass noChoice = mydata.testyeni;
+
     protected readonly string dataPath = Directory.CreateTempSubdirectory("optikus-test").FullName;
 
     protected AppTest()
@@ -25,7 +28,7 @@ public abstract class AppTest : IDisposable
         Engine.InternetReachable = true;
         mydata.guncellendi = mydata.Ogrenci = mydata.yeniOptik = mydata.speechActive = false;
         mydata.test = null;
-        mydata.testyeni = null;
+        mydata.testyeni = noChoice;
         mydata.testType = null;
         mydata.ogrenci = null;
         foreach (var list in new System.Collections.IList[] { mydata.kitaplar, mydata.uniteler, mydata.testler, mydata.ygsOgrenciler, mydata.kttOgrenciler, mydata.oncekiSonuclar })

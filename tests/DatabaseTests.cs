@@ -59,7 +59,7 @@ public class DatabaseTests : AppTest
         TestType t2 = db.TestTypeGetir("00011");
         Assert.Equal((Alan.ALANMODE.DÜZ, Alan.CEVAPMODE.TEKCEVAP, 1), (t2.alan.ALAN_MODE, t2.alan.CEVAP_MODE, t2.formTipi));
         Assert.NotEqual(t.id, t2.id);
-        Assert.Null(db.TestTypeGetir("11111"));
+        Assert.Equal(-1, db.TestTypeGetir("11111").id);
     }
 
     [Fact]

@@ -22,7 +22,8 @@ public class ReadingTests : AppTest
         db.TestTypeEkle(new TestType { formTipi = 1, data = "01101", alan = new Alan { KARAKTER = "01" } });
     }
 
-    void OpenScene()
+    /// <summary>Opens the reading scene and runs its frames until idle, or the given number of frames.</summary>
+    void OpenScene(int frames = 0)
     {
         GameObject quad = new GameObject("sample");
         quad.AddComponent<Renderer>();
@@ -40,7 +41,8 @@ public class ReadingTests : AppTest
         sample.resultText = Ui<Text>("resultText");
         sample.cv.alpha = 0;
         mydata.yeniOptik = true;
-        RunUntilIdle();
+        if (frames == 0) RunUntilIdle();
+        for (int i = 0; i < frames; i++) Engine.Frame();
     }
 
     [Fact]
@@ -86,13 +88,24 @@ public class ReadingTests : AppTest
     }
 
     [Fact]
-    public void ChosenTestMissingFromTheDatabaseIsNotFound()
+    public void NoChosenTestIsNotFound()
     {
-        mydata.testyeni = new secimClass { testno = "R9" };
         OpenScene();
         Assert.Equal("Test bulunamadı!", sample.mText.text);
         Assert.Equal(new[] { "bip2" }, Engine.Played);
         Assert.Equal(1, Engine.Vibrations);
         Assert.Null(mydata.ogrenci);
+    }
+
+    [Fact]
+    public void SheetOfAFormTypeMissingFromTheDatabaseCannotBeRead()
+    {
+        db.TestTypeSil();
+        db.setSecim("R1");
+        OpenScene(60);
+        Assert.Equal("Optik form bilgisi okunamadı!", sample.mText.text);
+        Assert.Empty(Engine.Logs.Where(l => l.StartsWith("Exception")));
+        Assert.Null(mydata.ogrenci);
+        Assert.Empty(mydata.kttOgrenciler);
     }
 }
