@@ -52,7 +52,7 @@ public static class Program
             {
                 LoadPending();
                 Engine.Frame();
-                System.Threading.Thread.Sleep(2);
+                System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
             }
             LoadPending();
             Report();

@@ -19,8 +19,8 @@ public class SimplePDF : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the overlay and sets a timestamped file name; the file name uses a 12-hour clock with
-    /// no AM/PM marker.
+    /// Shows the overlay, sets a timestamped file name and starts CreatePDF; the file name uses a
+    /// 12-hour clock with no AM/PM marker.
     /// </summary>
     public void save()
     {
@@ -28,6 +28,7 @@ public class SimplePDF : MonoBehaviour
         rc.blocksRaycasts = true;
         string DateString = System.DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss");
         attacName = DateString + "-Liste.pdf";
+        StartCoroutine(CreatePDF());
 
 
     }
@@ -106,8 +107,8 @@ public class SimplePDF : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the document to persistentDataPath under attacName, then opens it and hides the
-    /// overlay.
+    /// Adds the results page, saves the document to persistentDataPath under attacName, then opens
+    /// it and hides the overlay.
     /// </summary>
     IEnumerator CreatePDF()
     {
@@ -115,6 +116,7 @@ public class SimplePDF : MonoBehaviour
         rc.alpha = 1;
         rc.blocksRaycasts = true;
         pdfDocument myDoc = new pdfDocument("yenitest", "Me", false);
+        StartCoroutine(WriteNewPage(myDoc, 0, 1, mydata.kttOgrenciler.Count));
 
         yield return new WaitForSeconds(2);
 

@@ -88,32 +88,28 @@ public class PdfTests : AppTest
     }
 
     [Fact]
-    public void ResultsTablePageAndOverlay()
+    public void ResultsTableIsSavedOpenedAndTheOverlayHidden()
     {
+        for (int i = 0; i < 3; i++) mydata.kttOgrenciler.Add(Student(1, 1, 1));
         SimplePDF simple = new GameObject("pdf").AddComponent<SimplePDF>();
+        simple.yazdirilan = Ui<Text>("yazdirilan");
         simple.rc = Ui<CanvasGroup>("overlay");
         simple.rc.alpha = 0;
         simple.save();
         Assert.Equal((1f, true), (simple.rc.alpha, simple.rc.blocksRaycasts));
-        Assert.EndsWith("-Liste.pdf", simple.attacName);
+        RunUntilIdle();
 
-        pdfDocument doc = new pdfDocument("t", "me", false);
-        simple.StartCoroutine(simple.WriteNewPage(doc, 0, 2, 3));
-        string path = Path.Combine(dataPath, "tablo.pdf");
-        doc.createPDF(path);
-        using (PdfDocument pdf = PdfDocument.Open(path))
+        using (PdfDocument pdf = PdfDocument.Open(Written(simple.attacName)))
         {
             Page page = Assert.Single(pdf.GetPages());
             foreach (string text in new[] { "TEST SONUÇLARI", today, "No", "Isim", "Dogru", "Yanlis", "Bos", "Net", "Puan" })
                 Assert.Contains(text, page.Text);
-            Assert.Equal("2", page.GetWords().Single(w => w.BoundingBox.Bottom < 20).Text);
+            Assert.Equal("1", page.GetWords().Single(w => w.BoundingBox.Bottom < 20).Text);
             var lines = page.Paths.Select(p => p.GetBoundingRectangle().Value).ToArray();
             Assert.Equal(10, lines.Length);
             Assert.Equal(new[] { 19, 49, 258, 298, 338, 378, 408, 448 }, lines.Where(r => r.Width < 1).Select(r => (int)Math.Round(r.Left)));
             Assert.All(lines.Where(r => r.Width < 1), r => Assert.Equal((621, 712), ((int)Math.Round(r.Bottom), (int)Math.Round(r.Top))));
         }
-
-        simple.onButtonClickKapat();
-        Assert.Equal((0f, false), (simple.rc.alpha, simple.rc.blocksRaycasts));
+        Assert.Equal(("Pdf kaydediliyor...", 0f, false), (simple.yazdirilan.text, simple.rc.alpha, simple.rc.blocksRaycasts));
     }
 }
