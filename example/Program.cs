@@ -40,6 +40,7 @@ public static class Program
         }
         Engine.SceneLoading = name => pendingScene = name == "0" ? "bb" : name;
         LoadPending();
+        RunFrames();
         Report();
         string line;
         while (!Engine.QuitAsked && (line = Console.ReadLine()) != null)
@@ -48,15 +49,21 @@ public static class Program
             Console.WriteLine("> " + line);
             try { Tap(line.Trim().Split('|')); }
             catch (Exception e) { Console.WriteLine(e.InnerException?.Message ?? e.Message); }
-            for (int frame = 0; frame < MaxFrames && (frame == 0 || Engine.Busy) && !Engine.QuitAsked; frame++)
-            {
-                LoadPending();
-                Engine.Frame();
-                System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
-            }
-            LoadPending();
+            RunFrames();
             Report();
         }
+    }
+
+    /// <summary>Runs at least one frame, then frames until nothing waits, loading the scenes asked for.</summary>
+    static void RunFrames()
+    {
+        for (int frame = 0; frame < MaxFrames && (frame == 0 || Engine.Busy) && !Engine.QuitAsked; frame++)
+        {
+            LoadPending();
+            Engine.Frame();
+            System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
+        }
+        LoadPending();
     }
 
     static void Tap(string[] parts)
