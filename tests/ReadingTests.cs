@@ -104,7 +104,7 @@ public class ReadingTests : AppTest
         db.setSecim("R1");
         OpenScene(60);
         Assert.Equal("Optik form bilgisi okunamadı!", sample.mText.text);
-        Assert.Empty(Engine.Logs.Where(l => l.StartsWith("Exception")));
+        Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Exception"));
         Assert.Null(mydata.ogrenci);
         Assert.Empty(mydata.kttOgrenciler);
     }
