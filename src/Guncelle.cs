@@ -153,14 +153,24 @@ public class Guncelle : MonoBehaviour {
                 time.Reset();
                 time.Start();
 
-                ProcessBooks(nodes[0].SelectNodes("testtype/ttype"), 1);
-                txtguncel.text = "Neredeyse bitti.";
-                ProcessBooks(nodes[0].SelectNodes("testler/test"), 2);
+                // A line that cannot be read or stored keeps the old date, so the next update
+                // loads everything again.
+                try
+                {
+                    ProcessBooks(nodes[0].SelectNodes("testtype/ttype"), 1);
+                    txtguncel.text = "Neredeyse bitti.";
+                    ProcessBooks(nodes[0].SelectNodes("testler/test"), 2);
 
-                time.Stop();
-                Debug.Log("db Time : " + time.ElapsedMilliseconds);
-                dbManager.GuncellemeYenile(date);
-                txtguncel.text = "Uygulama güncellendi.";
+                    time.Stop();
+                    Debug.Log("db Time : " + time.ElapsedMilliseconds);
+                    dbManager.GuncellemeYenile(date);
+                    txtguncel.text = "Uygulama güncellendi.";
+                }
+                catch (Exception e)
+                {
+                    txtguncel.text = "Bir sorun var!";
+                    Debug.Log("ERROR: " + e);
+                }
 
             }
             else
@@ -183,6 +193,7 @@ public class Guncelle : MonoBehaviour {
         cancelLoading();
 
         dbManager.GetKitaplar();
+        www.Dispose();
     }
 
     private void ProcessBooks(XmlNodeList nodes,int type)

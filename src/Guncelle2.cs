@@ -36,13 +36,16 @@ public class Guncelle2 : MonoBehaviour {
             yield return 0;
         }
 
-        loadingBar.value = 1f;
         if (client.isDone && string.IsNullOrEmpty(client.error))
         {
+            loadingBar.value = 1f;
             Debug.Log("downloading completed.");
             byte[] data = client.bytes;
             string dbPath =  Path.Combine(Application.persistentDataPath, "optikus2");
             File.WriteAllBytes(dbPath, data);
         }
+        else
+            Debug.Log("ERROR: " + client.error);
+        client.Dispose();
     }
 }

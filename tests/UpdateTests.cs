@@ -89,6 +89,17 @@ public class UpdateTests : AppTest
     }
 
     [Fact]
+    public void UpdateWithAnUnreadableLineSaysSoStopsTheLoaderAndKeepsTheOldDate()
+    {
+        Serve("data/update.php", "<data><tarih>2026-12-01</tarih><testtype><ttype>1|2|3</ttype></testtype><testler></testler></data>");
+        guncelle.ilkclickGuncelle();
+        RunUntilIdle();
+        Assert.Equal("Bir sorun var!", guncelle.txtguncel.text);
+        Assert.False(new DatabaseManager().Guncelmi("2026-12-01"));
+        Assert.DoesNotContain(Engine.Logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void FirstUpdateRunsOnceAndMovesTheSlider()
     {
         ServeUpdate("2026-12-01", "Deneme 1");

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task<byte[]> download;
@@ -28,6 +28,9 @@ namespace UnityEngine
         public byte[] bytes => download.IsCompletedSuccessfully ? download.Result : null;
         public string data => bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
         public string error => !isDone || download.IsCompletedSuccessfully ? null : download.Exception?.GetBaseException().Message ?? "Request timed out";
+
+        /// <summary>Unity frees the request's native side here; the stand-in's task holds nothing to free.</summary>
+        public void Dispose() { }
     }
 }
 
