@@ -64,7 +64,10 @@ public class FormYGS {
         sonuc.bos = test.testBolumler.Bolumlerim[0].bolumBos;
         sonuc.net = test.testBolumler.Bolumlerim[0].bolumNet;
         sonuc.sorularim = test.testBolumler.Bolumlerim[0].bolumSorulari.Sorularim;
-        sonuc.cevapanahtari = test.testBolumler.Bolumlerim[0].bolumCevapAnahtari_A.ToCharArray();
+        if (test.testBolumler.Bolumlerim[0].bolumkitapcikTuru == "B")
+            sonuc.cevapanahtari = test.testBolumler.Bolumlerim[0].bolumCevapAnahtari_B.ToCharArray();
+        else
+            sonuc.cevapanahtari = test.testBolumler.Bolumlerim[0].bolumCevapAnahtari_A.ToCharArray();
         sonuc.ogrencicevaplari = test.testBolumler.Bolumlerim[0].bolumOgrenciCevaplari.ToCharArray();
         dersSonuclari.Add(sonuc);
         

@@ -31,7 +31,7 @@ public class ScoringTests : AppTest
     [Fact]
     public void SubjectNetsSplitSectionsAndApplyTheKeyRules()
     {
-        Bolum turkce = Section("AAAAAAAAAA", "", "A", "AAAAAAAB *");
+        Bolum turkce = Section("AAAAAAAAAA", "BBBBBBBBBB", "B", "AAAAAAAB *");
         turkce.bolumDogru = 7; turkce.bolumYanlis = 2; turkce.bolumBos = 1; turkce.bolumNet = 6.5f;
         mydata.test = Ygs(turkce,
             // X skipped; H any answer; M, N, P one of two; a blank and a multiple mark; R, S, T, U.
@@ -46,6 +46,7 @@ public class ScoringTests : AppTest
             (3, 0, 0, 3f), (2, 1, 0, 1.75f), (1, 0, 0, 1f), (0, 0, 1, 0f), (1, 0, 0, 1f) };
         Assert.Equal(expected, d.Select(x => (x.dogru, x.yanlis, x.bos, x.net)));
         Assert.Equal(new[] { 4, 5 }, d[2].sorularim.Select(s => s.soruNo));
+        Assert.Equal("BBBBBBBBBB", new string(d[0].cevapanahtari));
         Assert.Equal("VYZ", new string(d[6].cevapanahtari));
         Assert.Equal("CB", new string(d[3].ogrencicevaplari));
     }
