@@ -346,7 +346,8 @@ namespace OpenCVForUnitySample
 					Imgproc.Canny(matOpFlowThis, matOpFlowThis, 200, 300, 3, false);
 
 					List<MatOfPoint> contours = new List<MatOfPoint>();
-					Imgproc.findContours(matOpFlowThis, contours, new Mat(), Imgproc.RETR_LIST, Imgproc.CHAIN_APPROX_SIMPLE);
+					Mat hierarchy = new Mat();
+					Imgproc.findContours(matOpFlowThis, contours, hierarchy, Imgproc.RETR_LIST, Imgproc.CHAIN_APPROX_SIMPLE);
 
 					for (int i = 0; i < contours.Count; i++)
 					{
@@ -365,6 +366,7 @@ namespace OpenCVForUnitySample
 							MatOfPoint points3 = new MatOfPoint(approxCurve.toArray());
 
 							OpenCVForUnity.Rect rect = Imgproc.boundingRect(points3);
+							points3.Dispose();
 
 							// Corner marks are small quadrilaterals whose bounding box is 6..14 px
 							// on each side.
@@ -407,7 +409,11 @@ namespace OpenCVForUnitySample
 								}
 							}
 						}
+						points.Dispose();
+						points2f.Dispose();
+						approxCurve.Dispose();
 					}
+					hierarchy.Dispose();
 			} // yeniOptik true kısmı..
 					
 					// All six marks are required, but only p1..p4 feed the perspective transform.
@@ -415,6 +421,7 @@ namespace OpenCVForUnitySample
 					if (p1Point != null && p2Point != null && p3Point != null && p4Point != null && p5Point != null && p6Point != null)
 					{
 
+                        Destroy(resultImage);
                         resultImage = new Texture2D(rgbaMat.cols(), rgbaMat.rows(), TextureFormat.RGBA32, false);
 						Mat newAshape;
 						
@@ -591,6 +598,11 @@ namespace OpenCVForUnitySample
 
 							}
 						}
+						newAshape.Dispose ();
+						hmm.Dispose ();
+						corners1.Dispose ();
+						corners2.Dispose ();
+						warpMat.Dispose ();
 
 						p1Point = null;
 						p2Point = null;
@@ -704,6 +716,7 @@ namespace OpenCVForUnitySample
             cevap = 0;
             kolonBaslangic++;
             ansPoint.Clear();
+            m.Dispose();
 
             if(detected){
 
@@ -733,6 +746,7 @@ namespace OpenCVForUnitySample
                              type += "0";
                          }
                     }
+                        ansMat.Dispose();
                         Debug.Log(type);
                         // secOK is set here, but Update acts on it only in a later frame, when all
                         // six corner marks are found again.
@@ -740,6 +754,7 @@ namespace OpenCVForUnitySample
                         secOK = true;
                         yield return new WaitForSeconds(1f);
                 }else{
+                    ansMat.Dispose();
                     secOK = false;
                     yield return false;
                 }
@@ -862,6 +877,7 @@ namespace OpenCVForUnitySample
 					alan.points.Add(ansPoint);
 				}
 			}
+            ansMat.Dispose();
             yield return new WaitForSeconds(0.1f);
 		}
 
@@ -965,6 +981,7 @@ namespace OpenCVForUnitySample
 						alan.points.Add (ansPoint);
 				}
 			}
+            ansMat.Dispose();
             yield return new WaitForSeconds(0.1f);
 		}
 
@@ -1087,6 +1104,9 @@ namespace OpenCVForUnitySample
                     alan.points.Add(ansPoint);
                 }
             }
+            m.Dispose();
+            ansMat.Dispose();
+            ansMat2.Dispose();
             yield return new WaitForSeconds(0.1f);
         }
 
@@ -1213,6 +1233,9 @@ namespace OpenCVForUnitySample
                     alan.points.Add(ansPoint);
                 }
             }
+            m.Dispose();
+            ansMat.Dispose();
+            ansMat2.Dispose();
             yield return new WaitForSeconds(0.1f);
         }
 
@@ -1342,6 +1365,9 @@ namespace OpenCVForUnitySample
                     alan.points.Add(ansPoint);
                 }
             }
+            m.Dispose();
+            ansMat.Dispose();
+            ansMat2.Dispose();
             yield return new WaitForSeconds(0.1f);
         }
 

@@ -161,6 +161,9 @@ namespace UnityEngine
         /// <summary>The components of that type on the scene's GameObjects.</summary>
         public static T[] FindObjectsOfType<T>() where T : Component =>
             Engine.objects.SelectMany(o => o.components).OfType<T>().ToArray();
+
+        /// <summary>Unity frees a texture's native side here; the stand-in's pixels are left to the collector.</summary>
+        public static void Destroy(Object obj) { }
     }
 
     public class Component : Object
