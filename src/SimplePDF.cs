@@ -20,13 +20,13 @@ public class SimplePDF : MonoBehaviour
 
     /// <summary>
     /// Shows the overlay, sets a timestamped file name and starts CreatePDF; the file name uses a
-    /// 12-hour clock with no AM/PM marker.
+    /// 24-hour clock.
     /// </summary>
     public void save()
     {
         rc.alpha = 1;
         rc.blocksRaycasts = true;
-        string DateString = System.DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss");
+        string DateString = System.DateTime.Now.ToString("dd-MM-yyyy-HH-mm-ss");
         attacName = DateString + "-Liste.pdf";
         StartCoroutine(CreatePDF());
 
@@ -36,13 +36,14 @@ public class SimplePDF : MonoBehaviour
     IEnumerator waitforme()
     {
         bool dosyaVarmi = false;
-        // Spins on the calling thread without yielding until the file exists.
+        // Checks once a frame until the file exists.
         while (!dosyaVarmi)
         {
             if (File.Exists(Application.persistentDataPath + "/" + attacName))
             {
                 dosyaVarmi = true;
             }
+            yield return null;
         }
 
         yield return new WaitForSeconds(100);

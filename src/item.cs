@@ -23,7 +23,8 @@ public class item : MonoBehaviour {
 
 				if(bolum.bolumTipi == 1)
 				{
-                    string puan = (( 100f / (bolum.bolumBos + bolum.bolumDogru + bolum.bolumYanlis)) * bolum.bolumDogru).ToString("F2");
+                    int toplam = bolum.bolumBos + bolum.bolumDogru + bolum.bolumYanlis;
+                    string puan = (toplam == 0 ? 0f : ( 100f / toplam) * bolum.bolumDogru).ToString("F2");
 					sonuc.text = "Dogru : " + bolum.bolumDogru + " - Yanlış : " + bolum.bolumYanlis + " - Boş : " + bolum.bolumBos + " - Puan: " + puan;
 				}else{
 					

@@ -25,7 +25,7 @@ public class kttPDFOgrenci : MonoBehaviour {
     /// </summary>
     public void save()
     {
-        string sim = DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss");
+        string sim = DateTime.Now.ToString("dd-MM-yyyy-HH-mm-ss");
         attacName = sim + "-Ogrenci.pdf";
         if(mydata.ogrenci.test.testBolumler.Bolumlerim.Count >= 2)
         {

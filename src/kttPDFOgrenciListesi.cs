@@ -24,7 +24,7 @@ public class kttPDFOgrenciListesi : MonoBehaviour {
     /// </summary>
     public void save()
     {
-         string sim = DateTime.Now.ToString("dd-MM-yyyy-hh-mm-ss");
+         string sim = DateTime.Now.ToString("dd-MM-yyyy-HH-mm-ss");
         attacName = sim + "-Liste.pdf";
 
         if(mydata.kttOgrenciler.Count > 0)
@@ -44,6 +44,7 @@ public class kttPDFOgrenciListesi : MonoBehaviour {
             {
                 dosyaVarmi = true;
             }
+            yield return null;
         }
         yield return new WaitForSeconds(100);
     }
