@@ -55,8 +55,8 @@ public class kttPDFOgrenci : MonoBehaviour {
         #region çizgi
         string theDate = DateTime.Now.ToString("dd/MM/yyyy");
 
-        myFirstPage.addText("" + theDate, 500, 750, predefinedFont._Arial, 15, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("TEST SONUCUM", 22, 750, predefinedFont._Arial_Italic, 12, new pdfColor(predefinedColor._Black));
+        myFirstPage.addText("" + theDate, 500, 750, predefinedFont.csHelvetica, 15, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("TEST SONUCUM", 22, 750, predefinedFont.csHelveticaOblique, 12, new pdfColor(predefinedColor.csBlack));
         #region bolum bolum
         for (int i = 0; i < mydata.ogrenci.test.testBolumler.Bolumlerim.Count; i++)
         {
@@ -64,13 +64,13 @@ public class kttPDFOgrenci : MonoBehaviour {
             // Each section takes one 10-point row going down from y 380. With three sections the
             // rows sit at 380, 370 and 360. Columns at x 22, 122, 182 and 242 hold the name,
             // correct, wrong and blank counts.
-            myFirstPage.addText("" + b.bolumAdi, 22, 380 - i * 10, predefinedFont._Arial_Italic, 10, new pdfColor(predefinedColor._Black));
+            myFirstPage.addText("" + b.bolumAdi, 22, 380 - i * 10, predefinedFont.csHelveticaOblique, 10, new pdfColor(predefinedColor.csBlack));
 
-            myFirstPage.addText("Dogru  : " + b.bolumDogru, 122, 380 - i * 10, predefinedFont._Arial_Italic, 10, new pdfColor(predefinedColor._Black));
+            myFirstPage.addText("Dogru  : " + b.bolumDogru, 122, 380 - i * 10, predefinedFont.csHelveticaOblique, 10, new pdfColor(predefinedColor.csBlack));
 
-            myFirstPage.addText("Yanlis : " + b.bolumYanlis, 182, 380 - i * 10, predefinedFont._Arial_Italic, 10, new pdfColor(predefinedColor._Black));
+            myFirstPage.addText("Yanlis : " + b.bolumYanlis, 182, 380 - i * 10, predefinedFont.csHelveticaOblique, 10, new pdfColor(predefinedColor.csBlack));
 
-            myFirstPage.addText("Bos : " + b.bolumBos, 242, 380 - i * 10, predefinedFont._Arial_Italic, 10, new pdfColor(predefinedColor._Black));
+            myFirstPage.addText("Bos : " + b.bolumBos, 242, 380 - i * 10, predefinedFont.csHelveticaOblique, 10, new pdfColor(predefinedColor.csBlack));
         }
         #endregion
         myFirstPage.addImage(mydata.ogrenci.optik.EncodeToJPG(100), 22, 400, mydata.ogrenci.optik.height, mydata.ogrenci.optik.width);

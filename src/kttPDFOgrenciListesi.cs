@@ -62,19 +62,19 @@ public class kttPDFOgrenciListesi : MonoBehaviour {
 
         string theDate = DateTime.Now.ToString("dd/MM/yyyy");
 
-        myFirstPage.addText("" + sayfa, 580, 10, predefinedFont._Arial, 8, new pdfColor(predefinedColor._Black));
+        myFirstPage.addText("" + sayfa, 580, 10, predefinedFont.csHelvetica, 8, new pdfColor(predefinedColor.csBlack));
 
-        myFirstPage.addText("ÖGRENCI LISTESI", 10, 730, predefinedFont._Arial, 15, new pdfColor(predefinedColor._Black));
+        myFirstPage.addText("ÖGRENCI LISTESI", 10, 730, predefinedFont.csHelvetica, 15, new pdfColor(predefinedColor.csBlack));
 
-        myFirstPage.addText("" + theDate, 500, 750, predefinedFont._Arial, 15, new pdfColor(predefinedColor._Black));
+        myFirstPage.addText("" + theDate, 500, 750, predefinedFont.csHelvetica, 15, new pdfColor(predefinedColor.csBlack));
         myFirstPage.drawLine(19, 712, 528, 712);
-        myFirstPage.addText("No", 22, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("Isim", 52, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("Dogru", 341, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("Yanlis", 381, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("Bos", 421, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("Net", 461, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
-        myFirstPage.addText("Puan", 500, 700, predefinedFont._Arial_Bold, 10, new pdfColor(predefinedColor._Black));
+        myFirstPage.addText("No", 22, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("Isim", 52, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("Dogru", 341, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("Yanlis", 381, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("Bos", 421, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("Net", 461, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
+        myFirstPage.addText("Puan", 500, 700, predefinedFont.csHelveticaBold, 10, new pdfColor(predefinedColor.csBlack));
         myFirstPage.drawLine(19, 698, 528, 698);
 
         
@@ -92,14 +92,14 @@ public class kttPDFOgrenciListesi : MonoBehaviour {
 
             // Rows are 25 points apart, starting at y 685. On a full page of 20, the last row sits
             // at 685 - 25*19 = 210.
-            myFirstPage.addText("" + number, 23, 685 - (y_artis * i), predefinedFont._Arial_Italic, 8, new pdfColor(predefinedColor._Black));
+            myFirstPage.addText("" + number, 23, 685 - (y_artis * i), predefinedFont.csHelveticaOblique, 8, new pdfColor(predefinedColor.csBlack));
             myFirstPage.addImage(oc.isim.EncodeToJPG(100), 51, 672 - (y_artis * i), oc.isim.height, oc.isim.width);
 
-            myFirstPage.addText("" + oc.toplamDogru, 341, 685 - (y_artis * i), predefinedFont._Arial_Italic, 8, new pdfColor(predefinedColor._Black));
-            myFirstPage.addText("" + oc.toplamYanlis, 381, 685 - (y_artis * i), predefinedFont._Arial_Italic, 8, new pdfColor(predefinedColor._Black));
-            myFirstPage.addText("" + oc.toplamBos, 421, 685 - (y_artis * i), predefinedFont._Arial_Italic, 8, new pdfColor(predefinedColor._Black));
-            myFirstPage.addText("" + oc.toplamNet.ToString("F2"), 461, 685 - (y_artis * i), predefinedFont._Arial_Italic, 8, new pdfColor(predefinedColor._Black));
-            myFirstPage.addText("" + oc.toplamPuan.ToString("F2"), 501, 685 - (y_artis * i), predefinedFont._Arial_Italic, 8, new pdfColor(predefinedColor._Black));
+            myFirstPage.addText("" + oc.toplamDogru, 341, 685 - (y_artis * i), predefinedFont.csHelveticaOblique, 8, new pdfColor(predefinedColor.csBlack));
+            myFirstPage.addText("" + oc.toplamYanlis, 381, 685 - (y_artis * i), predefinedFont.csHelveticaOblique, 8, new pdfColor(predefinedColor.csBlack));
+            myFirstPage.addText("" + oc.toplamBos, 421, 685 - (y_artis * i), predefinedFont.csHelveticaOblique, 8, new pdfColor(predefinedColor.csBlack));
+            myFirstPage.addText("" + oc.toplamNet.ToString("F2"), 461, 685 - (y_artis * i), predefinedFont.csHelveticaOblique, 8, new pdfColor(predefinedColor.csBlack));
+            myFirstPage.addText("" + oc.toplamPuan.ToString("F2"), 501, 685 - (y_artis * i), predefinedFont.csHelveticaOblique, 8, new pdfColor(predefinedColor.csBlack));
 
 
             // Separator under each row at 671 - 25*i, closing that row's cell.

@@ -9,8 +9,8 @@ using sharpPDF.Enumerators;
 
 namespace sharpPDF.Enumerators
 {
-    public enum predefinedFont { csHelvetica, csHelveticaBold, _Arial, _Arial_Bold, _Arial_Italic }
-    public enum predefinedColor { csBlack, _Black }
+    public enum predefinedFont { csHelvetica, csHelveticaBold, csHelveticaOblique }
+    public enum predefinedColor { csBlack }
 }
 
 namespace sharpPDF
@@ -37,9 +37,8 @@ namespace sharpPDF
         /// <summary>Writes the text with its baseline's left end at (x, y).</summary>
         public void addText(string text, int x, int y, predefinedFont font, int fontSize, pdfColor color)
         {
-            string family = font.ToString().Contains("Arial") ? "Arial" : "Helvetica";
-            XFontStyle style = font.ToString().Contains("Bold") ? XFontStyle.Bold : font.ToString().Contains("Italic") ? XFontStyle.Italic : XFontStyle.Regular;
-            XFont f = new XFont(family, fontSize, style, new XPdfFontOptions(PdfFontEncoding.Unicode));
+            XFontStyle style = font.ToString().Contains("Bold") ? XFontStyle.Bold : font.ToString().Contains("Oblique") ? XFontStyle.Italic : XFontStyle.Regular;
+            XFont f = new XFont("Helvetica", fontSize, style, new XPdfFontOptions(PdfFontEncoding.Unicode));
             graphics.DrawString(text, f, new XSolidBrush(color.color), x, pageHeight - y);
         }
 
