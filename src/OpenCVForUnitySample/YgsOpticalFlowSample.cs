@@ -248,7 +248,7 @@ namespace OpenCVForUnitySample
 		{
 			
 			gameObject.transform.localRotation = new Quaternion (0, 0, 0, 0);
-			gameObject.transform.localScale = new Vector3 ((float)webCamTexture.width, (float)webCamTexture.height, 1);
+			gameObject.transform.localScale = new Vector3 (webCamTexture.width, webCamTexture.height, 1);
 			
 			// At 90° or 270° the quad is turned by -90°, and width and height swap for the fit
 			// below.
@@ -269,8 +269,8 @@ namespace OpenCVForUnitySample
 
             // The camera's orthographic size is chosen so the frame fills the screen along its
             // limiting axis. An 800-pixel-wide screen is treated as a 1280:720 aspect.
-            float widthScale = (float)Screen.width / width;
-            float heightScale = (float)Screen.height / height;
+            float widthScale = Screen.width / width;
+            float heightScale = Screen.height / height;
 			if (widthScale < heightScale) {
                 if (Screen.width == 800)
                 {
@@ -327,10 +327,10 @@ namespace OpenCVForUnitySample
 
 				rgbaMat.copyTo(rgbaMat2);
                if(mydata.yeniOptik){
-						Imgproc.rectangle(rgbaMat2, new Point(rgbaMat.size().width-70, 0), new Point(rgbaMat.size().width -1, 70), new Scalar(255,0,0,255), 1);
-						Imgproc.rectangle(rgbaMat2, new Point(0, 0), new Point(70, 70), new Scalar(255,0,0,255), 1);
-						Imgproc.rectangle(rgbaMat2, new Point(70, rgbaMat.size().height-70), new Point(0, rgbaMat.size().height-1), new Scalar(255,0,0,255), 1);
-						Imgproc.rectangle(rgbaMat2, new Point(rgbaMat.size().width-70, rgbaMat.size().height -70 ), new Point(rgbaMat.size().width  -1, rgbaMat.size().height -1), new Scalar(255,0,0,255), 1);
+						Imgproc.rectangle(rgbaMat2, new Point(rgbaMat.size().width-70, 0), new Point(rgbaMat.size().width -1, 70), colorRed, 1);
+						Imgproc.rectangle(rgbaMat2, new Point(0, 0), new Point(70, 70), colorRed, 1);
+						Imgproc.rectangle(rgbaMat2, new Point(70, rgbaMat.size().height-70), new Point(0, rgbaMat.size().height-1), colorRed, 1);
+						Imgproc.rectangle(rgbaMat2, new Point(rgbaMat.size().width-70, rgbaMat.size().height -70 ), new Point(rgbaMat.size().width  -1, rgbaMat.size().height -1), colorRed, 1);
 
 
                     Imgproc.cvtColor(rgbaMat, matOpFlowThis, Imgproc.COLOR_RGBA2GRAY);
@@ -353,7 +353,6 @@ namespace OpenCVForUnitySample
 					{
 						MatOfPoint points = contours[i];
 						MatOfPoint2f points2f = new MatOfPoint2f(points.toArray());
-						int points2fTotal = (int)points.total();
 
 						MatOfPoint2f approxCurve = new MatOfPoint2f();
 
@@ -386,25 +385,25 @@ namespace OpenCVForUnitySample
 									if (p1Point == null && rect.x + rect.width < 70 && rect.y > matOpFlowThis.height() - 70)
 									{
 										p1Point = new Point(rect.x,rect.y);
-										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), new Scalar(255, 0, 0, 255), 2);
+										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), colorRed, 2);
 									}
 
 									if (p2Point == null && rect.x + rect.width < 70 && rect.y + rect.height < 70)
 									{
 										p2Point = new Point(rect.x,rect.y);
-										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), new Scalar(255, 0, 0, 255), 2);
+										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), colorRed, 2);
 									}
 
 									if (p3Point == null && rect.x > matOpFlowThis.width() - 70 && rect.y > matOpFlowThis.height() - 70)
 									{
 										p3Point = new Point(rect.x,rect.y);
-										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), new Scalar(255, 0, 0, 255), 2);
+										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), colorRed, 2);
 									}
 
 									if (p4Point == null && rect.x > matOpFlowThis.width() - 70 && rect.y + rect.height < 70)
 									{
 										p4Point = new Point(rect.x,rect.y);
-										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), new Scalar(255, 0, 0, 255), 2);
+										Imgproc.rectangle(rgbaMat2, new Point(rect.x, rect.y), new Point(rect.x + rect.width, rect.y + rect.height), colorRed, 2);
 									}
 								}
 							}
@@ -428,7 +427,7 @@ namespace OpenCVForUnitySample
 						Mat warpMat;
 						
 						newAshape = new Mat (rgbaMat.width (), rgbaMat.height (), 0);
-						Mat hmm = new Mat (rgbaMat.height (), rgbaMat.width (), 0);
+						Mat optikMat = new Mat (rgbaMat.height (), rgbaMat.width (), 0);
 						List<Point> pList1 = new List<Point> ();
 						
 						pList1.Add (p1Point);
@@ -517,9 +516,9 @@ namespace OpenCVForUnitySample
                                         // The texture is 240x320 because newAshape is transposed
                                         // before the copy.
                                         Texture2D optk = new Texture2D(240, 320, TextureFormat.RGBA32, false);
-                                        Core.transpose(newAshape, hmm);
-                                        Core.flip(hmm, hmm, 1);
-                                        Utils.matToTexture2D(hmm, optk, colors);
+                                        Core.transpose(newAshape, optikMat);
+                                        Core.flip(optikMat, optikMat, 1);
+                                        Utils.matToTexture2D(optikMat, optk, colors);
 
                                         yeni.optik = optk;
 
@@ -530,24 +529,24 @@ namespace OpenCVForUnitySample
                                         // flag rotates it 180° in place.
                                         string[] result = mydata.test.etiket.Split('|');
 
-                                        Mat etddt = newAshape.submat(new OpenCVForUnity.Rect(new Point(Convert.ToInt32(result[0]), Convert.ToInt32(result[1])), new Size(Convert.ToInt32(result[2]), Convert.ToInt32(result[3]))));
+                                        Mat etiketMat = newAshape.submat(new OpenCVForUnity.Rect(new Point(Convert.ToInt32(result[0]), Convert.ToInt32(result[1])), new Size(Convert.ToInt32(result[2]), Convert.ToInt32(result[3]))));
                                        
                                         Texture2D im; 
 
                                         if (result[4] == "Y")
                                         {
-                                            Core.transpose(etddt, etddt);
-                                            Core.flip(etddt, etddt, 1);
+                                            Core.transpose(etiketMat, etiketMat);
+                                            Core.flip(etiketMat, etiketMat, 1);
                                             im = new Texture2D(Convert.ToInt32(result[3]), Convert.ToInt32(result[2]), TextureFormat.RGBA32, false);
                                         }
                                         else
                                         {
-                                            Core.flip(etddt, etddt, 1);
-                                            Core.flip(etddt, etddt, 0);
+                                            Core.flip(etiketMat, etiketMat, 1);
+                                            Core.flip(etiketMat, etiketMat, 0);
                                             im = new Texture2D(Convert.ToInt32(result[2]), Convert.ToInt32(result[3]), TextureFormat.RGBA32, false);
                                         }
 
-                                        Utils.matToTexture2D(etddt, im);
+                                        Utils.matToTexture2D(etiketMat, im);
                                         im.Apply();
 
                                         imgIsim.sprite = Sprite.Create(im, new UnityEngine.Rect(0, 0, im.width, im.height), new Vector2(0.5f, 0.5f));
@@ -599,7 +598,7 @@ namespace OpenCVForUnitySample
 							}
 						}
 						newAshape.Dispose ();
-						hmm.Dispose ();
+						optikMat.Dispose ();
 						corners1.Dispose ();
 						corners2.Dispose ();
 						warpMat.Dispose ();
@@ -792,7 +791,7 @@ namespace OpenCVForUnitySample
 				char[] karakterlerim = alan.KARAKTER.ToCharArray ();
 				xDegerim = alan.X1;
 				yDegerim = alan.Y1;
-				if ((int)alan.ALAN_MODE == 0) { // x di y 
+				if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ) { // x di y 
 					
 					soruSayim = alan.X2 - alan.X1 + 1;
 					secenekSayim = alan.Y2 - alan.Y1 + 1;
@@ -814,7 +813,7 @@ namespace OpenCVForUnitySample
 						int px_x = 0;
 						int px_y = 0;
 
-						if ((int)alan.ALAN_MODE == 0) {
+						if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ) {
 							// Worked example: with Y1 = 0 and j = 1, px_x = (int)(27.013 + 24.5) =
 							// 51. With X1 = 0 in the first row, px_y = 218, and each later row
 							// moves up 24 px.
@@ -860,11 +859,11 @@ namespace OpenCVForUnitySample
 						alan.OKUNAN_DEGER += karakterlerim[cevap[0]];
 					}
 					else if (cevap.Count == 0) alan.OKUNAN_DEGER += " ";
-					else if ((int)alan.CEVAP_MODE == 0) alan.OKUNAN_DEGER += "*";
+					else if (alan.CEVAP_MODE == Alan.CEVAPMODE.TEKCEVAP) alan.OKUNAN_DEGER += "*";
 					else {
-						foreach(int barboa in cevap) {
-							if (barboa == -1) alan.OKUNAN_DEGER += "0";
-						    else alan.OKUNAN_DEGER += karakterlerim[barboa];
+						foreach(int secenek in cevap) {
+							if (secenek == -1) alan.OKUNAN_DEGER += "0";
+						    else alan.OKUNAN_DEGER += karakterlerim[secenek];
 						}
 					}
 					sonuc = alan.OKUNAN_DEGER;
@@ -904,7 +903,7 @@ namespace OpenCVForUnitySample
 				char[] karakterlerim = alan.KARAKTER.ToCharArray ();
 				xDegerim = alan.X1;
 				yDegerim = alan.Y1;
-				if ((int)alan.ALAN_MODE == 0) { // x di y 
+				if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ) { // x di y 
 					
 					soruSayim = alan.X2 - alan.X1 + 1;
 					secenekSayim = alan.Y2 - alan.Y1 + 1;
@@ -926,7 +925,7 @@ namespace OpenCVForUnitySample
 						int px_x = 0;
 						int px_y = 0;
 						
-						if ((int)alan.ALAN_MODE == 0) {
+						if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ) {
 							// Worked example: with Y1 = 0 and j = 2, px_x = (int)(34.838 + 2 *
 							// 16.97) = 68.
 							px_x = (int)(artis_x + (j + yDegerim) * 16.97f);
@@ -966,11 +965,11 @@ namespace OpenCVForUnitySample
                         alan.OKUNAN_DEGER += karakterlerim[cevap[0]];
 					}
 					else if (cevap.Count == 0) alan.OKUNAN_DEGER += " ";
-					else if ((int)alan.CEVAP_MODE == 0) alan.OKUNAN_DEGER += "*";
+					else if (alan.CEVAP_MODE == Alan.CEVAPMODE.TEKCEVAP) alan.OKUNAN_DEGER += "*";
 					else {
-						foreach(int barboa in cevap) {
-							if (barboa == -1) alan.OKUNAN_DEGER += "0";
-						    else alan.OKUNAN_DEGER += karakterlerim[barboa];
+						foreach(int secenek in cevap) {
+							if (secenek == -1) alan.OKUNAN_DEGER += "0";
+						    else alan.OKUNAN_DEGER += karakterlerim[secenek];
 						}
 					}
 					sonuc = alan.OKUNAN_DEGER;
@@ -1016,7 +1015,7 @@ namespace OpenCVForUnitySample
 				char[] karakterlerim = alan.KARAKTER.ToCharArray ();
 				xDegerim = alan.X1;
 				yDegerim = alan.Y1;
-				if ((int)alan.ALAN_MODE == 0) { // x di y 
+				if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ) { // x di y 
 					
 					soruSayim = alan.X2 - alan.X1 + 1;
 					secenekSayim = alan.Y2 - alan.Y1 + 1;
@@ -1040,7 +1039,7 @@ namespace OpenCVForUnitySample
                         int px_x = 0;
                         int px_y = 0;
 
-                        if ((int)alan.ALAN_MODE == 0)
+                        if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ)
                         {
                             // Worked example: with Y1 = 0 and j = 4, px_x = (int)(24.45 + 4 *
                             // 11.9) = 72.
@@ -1087,13 +1086,13 @@ namespace OpenCVForUnitySample
                         alan.OKUNAN_DEGER += karakterlerim[cevap[0]];
                     }
                     else if (cevap.Count == 0) alan.OKUNAN_DEGER += " ";
-                    else if ((int)alan.CEVAP_MODE == 0) alan.OKUNAN_DEGER += "*";
+                    else if (alan.CEVAP_MODE == Alan.CEVAPMODE.TEKCEVAP) alan.OKUNAN_DEGER += "*";
                     else
                     {
-                        foreach (int barboa in cevap)
+                        foreach (int secenek in cevap)
                         {
-                            if (barboa == -1) alan.OKUNAN_DEGER += "0";
-                            else alan.OKUNAN_DEGER += karakterlerim[barboa];
+                            if (secenek == -1) alan.OKUNAN_DEGER += "0";
+                            else alan.OKUNAN_DEGER += karakterlerim[secenek];
                         }
                     }
                     sonuc = alan.OKUNAN_DEGER;
@@ -1142,7 +1141,7 @@ namespace OpenCVForUnitySample
                 char[] karakterlerim = alan.KARAKTER.ToCharArray();
                 xDegerim = alan.X1;
                 yDegerim = alan.Y1;
-                if ((int)alan.ALAN_MODE == 0)
+                if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ)
                 { // x di y 
 
                     soruSayim = alan.X2 - alan.X1 + 1;
@@ -1169,7 +1168,7 @@ namespace OpenCVForUnitySample
                         int px_x = 0;
                         int px_y = 0;
 
-                        if ((int)alan.ALAN_MODE == 0)
+                        if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ)
                         {
                             // Worked example: with Y1 = 0 and j = 10, px_x = (int)(22.013 + 10 *
                             // 9.078) = 112.
@@ -1216,13 +1215,13 @@ namespace OpenCVForUnitySample
                         alan.OKUNAN_DEGER += karakterlerim[cevap[0]];
                     }
                     else if (cevap.Count == 0) alan.OKUNAN_DEGER += " ";
-                    else if ((int)alan.CEVAP_MODE == 0) alan.OKUNAN_DEGER += "*";
+                    else if (alan.CEVAP_MODE == Alan.CEVAPMODE.TEKCEVAP) alan.OKUNAN_DEGER += "*";
                     else
                     {
-                        foreach (int barboa in cevap)
+                        foreach (int secenek in cevap)
                         {
-                            if (barboa == -1) alan.OKUNAN_DEGER += "0";
-                            else alan.OKUNAN_DEGER += karakterlerim[barboa];
+                            if (secenek == -1) alan.OKUNAN_DEGER += "0";
+                            else alan.OKUNAN_DEGER += karakterlerim[secenek];
                         }
                     }
                     sonuc = alan.OKUNAN_DEGER;
@@ -1273,7 +1272,7 @@ namespace OpenCVForUnitySample
                 char[] karakterlerim = alan.KARAKTER.ToCharArray();
                 xDegerim = alan.X1;
                 yDegerim = alan.Y1;
-                if ((int)alan.ALAN_MODE == 0)
+                if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ)
                 { // x di y 
 
                     soruSayim = alan.X2 - alan.X1 + 1;
@@ -1300,7 +1299,7 @@ namespace OpenCVForUnitySample
                         int px_x = 0;
                         int px_y = 0;
 
-                        if ((int)alan.ALAN_MODE == 0)
+                        if (alan.ALAN_MODE == Alan.ALANMODE.DÜZ)
                         {
                             // Worked example: with Y1 = 0 and j = 3, px_x = (int)(16.2 + 3 * 7.51)
                             // = 38. Each form type has its own origin and pitch, and they shrink
@@ -1348,13 +1347,13 @@ namespace OpenCVForUnitySample
                         alan.OKUNAN_DEGER += karakterlerim[cevap[0]];
                     }
                     else if (cevap.Count == 0) alan.OKUNAN_DEGER += " ";
-                    else if ((int)alan.CEVAP_MODE == 0) alan.OKUNAN_DEGER += "*";
+                    else if (alan.CEVAP_MODE == Alan.CEVAPMODE.TEKCEVAP) alan.OKUNAN_DEGER += "*";
                     else
                     {
-                        foreach (int barboa in cevap)
+                        foreach (int secenek in cevap)
                         {
-                            if (barboa == -1) alan.OKUNAN_DEGER += "0";
-                            else alan.OKUNAN_DEGER += karakterlerim[barboa];
+                            if (secenek == -1) alan.OKUNAN_DEGER += "0";
+                            else alan.OKUNAN_DEGER += karakterlerim[secenek];
                         }
                     }
                     sonuc = alan.OKUNAN_DEGER;
@@ -1433,7 +1432,7 @@ namespace OpenCVForUnitySample
                             List<Point> listem = points[i];
                             foreach (Point pw in listem)
                             {
-                                Imgproc.circle(outputMat, pw, circleSize, new Scalar(255, 0, 0, 255), 1);
+                                Imgproc.circle(outputMat, pw, circleSize, colorRed, 1);
                             }
                         }
                         else if (ca[i] == oc[i])
@@ -1500,7 +1499,7 @@ namespace OpenCVForUnitySample
                         else
                         {
                             bolumler.bolumYanlis += 1;
-                            Imgproc.circle(outputMat, points[i][0], circleSize, new Scalar(255, 0, 0, 255), 1);
+                            Imgproc.circle(outputMat, points[i][0], circleSize, colorRed, 1);
                         }
                     }
                     // Four wrong answers take one correct answer away, as FormYGS counts nets.
@@ -1690,14 +1689,14 @@ namespace OpenCVForUnitySample
 		public void TestNoOku (string binaryCode, Mat outputMat)
 		{
 			int binaryCode2 = Convert.ToInt32(binaryCode,2);
-			TestType testNo = new TestType ();
-			FMT _ToplamFMT = new FMT ();
+			TestType testType = new TestType ();
+			FMT toplamFMT = new FMT ();
 
-			_ToplamFMT.ALANLAR.Add (testNo.alan);
+			toplamFMT.ALANLAR.Add (testType.alan);
 			
-			Answers(outputMat, _ToplamFMT, testNo.formTipi);
+			Answers(outputMat, toplamFMT, testType.formTipi);
 			
-			string Sonuncu_Kod = _ToplamFMT.ALANLAR [0].OKUNAN_DEGER;
+			string okunanKod = toplamFMT.ALANLAR [0].OKUNAN_DEGER;
 		}
 		
 		/// <summary>
@@ -1737,21 +1736,21 @@ namespace OpenCVForUnitySample
 		/// next sheet starts from zero. Any mismatch just appends the reading, so the history keeps
 		/// growing until a match.
 		/// </summary>
-		public bool kontrol(Test oc) {
-            string ahm = string.Empty;
-            foreach(Bolum bolum in oc.testBolumler.Bolumlerim){
-                    ahm += bolum.bolumOgrenciCevaplari;
+		public bool kontrol(Test test) {
+            string okunan = string.Empty;
+            foreach(Bolum bolum in test.testBolumler.Bolumlerim){
+                    okunan += bolum.bolumOgrenciCevaplari;
             }
             if(mydata.oncekiSonuclar.Count >= 3){
-                 if((mydata.oncekiSonuclar[mydata.oncekiSonuclar.Count - 1] == ahm) && (mydata.oncekiSonuclar[mydata.oncekiSonuclar.Count - 2] == ahm) && (mydata.oncekiSonuclar[mydata.oncekiSonuclar.Count - 3] == ahm)){
+                 if((mydata.oncekiSonuclar[mydata.oncekiSonuclar.Count - 1] == okunan) && (mydata.oncekiSonuclar[mydata.oncekiSonuclar.Count - 2] == okunan) && (mydata.oncekiSonuclar[mydata.oncekiSonuclar.Count - 3] == okunan)){
                      mydata.oncekiSonuclar.Clear();
                      return true;    
                  }else{
-                 mydata.oncekiSonuclar.Add(ahm);
+                 mydata.oncekiSonuclar.Add(okunan);
                  return false;    
                  }    
             }else{
-            mydata.oncekiSonuclar.Add(ahm);  
+            mydata.oncekiSonuclar.Add(okunan);  
             return false;  
             }  
         }
