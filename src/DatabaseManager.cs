@@ -324,11 +324,11 @@ public class DatabaseManager : MonoBehaviour
         sqlDB.ExecuteQuery("BEGIN");
         for (int i = 0; i < s.Count; i++)
         {
-            Soru1 str = s[i];
+            Soru1 satir = s[i];
 
             string q_str = "INSERT INTO  " +
        "Testler(adi,testkodu)" +
-       "VALUES('" + SqlMetni(str.s) + "','" + SqlMetni(str.testNo) + "')";
+       "VALUES('" + SqlMetni(satir.s) + "','" + SqlMetni(satir.testNo) + "')";
 
 
             try
@@ -382,9 +382,9 @@ public class DatabaseManager : MonoBehaviour
             }
             for (int z = ilk; z < son; z++)
             {
-                Soru1 str = s[z];
+                Soru1 satir = s[z];
 
-                q_str += "('" + SqlMetni(str.s) + "','" + SqlMetni(str.testNo) + "','" + SqlMetni(str.kitapAdi) + "','" + SqlMetni(str.uniteAdi) + "','" + SqlMetni(str.testAdi) + "'),";
+                q_str += "('" + SqlMetni(satir.s) + "','" + SqlMetni(satir.testNo) + "','" + SqlMetni(satir.kitapAdi) + "','" + SqlMetni(satir.uniteAdi) + "','" + SqlMetni(satir.testAdi) + "'),";
             }
             try
             {
@@ -587,11 +587,11 @@ public class DatabaseManager : MonoBehaviour
 
                 t = new Test();
                 t.testid = (int)row["id"];
-                t.testAdi = (string)testbilgi[2];
-                t.testTipi = (string)testbilgi[0];
-                t.testBaslik = (string)testbilgi[3];
-                t.testTipiBilgisi = (string)testtipbilgisi[1];
-                t.etiket = (string)etiket[1];
+                t.testAdi = testbilgi[2];
+                t.testTipi = testbilgi[0];
+                t.testBaslik = testbilgi[3];
+                t.testTipiBilgisi = testtipbilgisi[1];
+                t.etiket = etiket[1];
 
                 // Only the pieces between the first and last markers are records; the pieces
                 // before the first marker and after the last one are skipped.

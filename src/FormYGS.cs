@@ -236,16 +236,16 @@ public class FormYGS {
         return d;
     }
 
-    private List<Soru> sorulariGetir(int bolumID, int start, int lenght)
+    private List<Soru> sorulariGetir(int bolumID, int start, int length)
     {
         List<Soru> sorular = new List<Soru>();
-        if(start >= start + lenght)
+        if(start >= start + length)
         {
             return sorular;
         }
         try
         {
-            for (int i = start; i < start + lenght; i++)
+            for (int i = start; i < start + length; i++)
             {
                 if(i < test.testBolumler.Bolumlerim[bolumID].bolumSorulari.Sorularim.Count)
                 {

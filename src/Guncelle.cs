@@ -209,11 +209,11 @@ public class Guncelle : MonoBehaviour {
                     q = new TestType();
                     string[] dd = node.InnerText.Split('|');
                     q.alan.X1 = int.Parse(dd[0]);
-                    q.alan.X2 = Convert.ToInt32(dd[1].ToString());
+                    q.alan.X2 = Convert.ToInt32(dd[1]);
                     q.alan.Y1 = Convert.ToInt32(dd[2]);
                     q.alan.Y2 = Convert.ToInt32(dd[3]);
 
-                    q.alan.KARAKTER = dd[4].ToString();
+                    q.alan.KARAKTER = dd[4];
 
                     if (dd[5] == "1")
                         q.alan.ALAN_MODE = Alan.ALANMODE.DÜZ;
@@ -253,9 +253,9 @@ public class Guncelle : MonoBehaviour {
                     
                     dbManager.TestEkle4(soruls, string.Empty);
                 }
-                catch (UnityException gh)
+                catch (UnityException e)
                 {
-                    txtguncel.text = gh.ToString();
+                    txtguncel.text = e.ToString();
                 }
                 
 

@@ -35,7 +35,7 @@ public  class OgrenciClass : MonoBehaviour
         {
             // Each mydata.yanlisDogru wrong answers cancel one correct answer. Example: 30
             // correct, 8 wrong, yanlisDogru 4 gives 30 - 2 = 28 net.
-            toplamNet = toplamDogru - ((float)toplamYanlis / (float)mydata.yanlisDogru);
+            toplamNet = toplamDogru - ((float)toplamYanlis / mydata.yanlisDogru);
         }
         else
         {
